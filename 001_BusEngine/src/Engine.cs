@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 using System.Timers;
+using Newtonsoft.Json;
 
 namespace BusEngine
 {
@@ -11,8 +14,44 @@ namespace BusEngine
     {
         public delegate void EngineHandler();
 
+        public static bool IsShutdown { get; private set; }
+
+        private static Timer Timer;
+
+        public readonly Dictionary<string, dynamic> Setting;
+
+        public Engine(string settingFile)
+        {
+            m engine = new m();
+            engine.setting = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(File.ReadAllText(settingFile));
+            engine.tasks = new Task[] { Task.Factory.StartNew(engine.ApplyConsoleCommands), Task.Factory.StartNew(engine.ApplyConsoleVariables) };
+            Task.Factory.ContinueWhenAll(engine.tasks, engine.DisposeTasks).Wait();
+            Setting = engine.settingDefault;
+
+            IsShutdown = false;
+            Timer = new Timer(1000);
+            Timer.AutoReset = true;
+            Timer.Elapsed += DoProcessing;
+            Timer.Start();
+        }
+
+        public void Dispose()
+        {
+            IsShutdown = true;
+        }
+
         private sealed partial class m
         {
+            public Dictionary<string, dynamic> setting;
+
+            public Dictionary<string, dynamic> settingDefault = new Dictionary<string, dynamic>
+            {
+                { "console_commands", new Dictionary<string, string>() },
+                { "console_variables", new Dictionary<string, string>() }
+            };
+
+            public Task[] tasks;
+
             public void ApplyConsoleCommands()
             {
                 dynamic commands;

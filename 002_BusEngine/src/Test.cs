@@ -79,7 +79,7 @@ namespace BusEngine
                                 for (int j = 1; j < 4; j++)
                                 {
                                     string[] vals = list[j].Split('/');
-                                    ind.Add(int.Parse(vals[0]));
+                                    ind.Add(int.Parse(vals[0]) - 1);
                                     coord.Add(int.Parse(vals[1]) - 1);
                                     norm.Add(int.Parse(vals[2]) - 1);
                                 }
