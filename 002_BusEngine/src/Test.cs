@@ -80,8 +80,10 @@ namespace BusEngine
                                 {
                                     string[] vals = list[j].Split('/');
                                     ind.Add(int.Parse(vals[0]) - 1);
-                                    coord.Add(int.Parse(vals[1]) - 1);
-                                    norm.Add(int.Parse(vals[2]) - 1);
+                                    if (vals.Length > 1 && vals[1].Length > 0)
+                                        coord.Add(int.Parse(vals[1]) - 1);
+                                    if (vals.Length > 2 && vals[2].Length > 0)
+                                        norm.Add(int.Parse(vals[2]) - 1);
                                 }
 
                                 _IndexData.Add(ind);

@@ -16,6 +16,11 @@ namespace BusEngine.Tests
             "f 1/2/1 2/3/1 3/4/1\n" +
             "f 1/2/2 3/4/2 4/1/2\n";
 
+        public const string SquareWithoutTextures =
+            "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nvn 0 0 1\n" +
+            "f 1//1 2//1 3//1\n" +
+            "f 1 3 4\n";
+
         public static string Write(string text)
         {
             string path = Path.GetTempFileName();

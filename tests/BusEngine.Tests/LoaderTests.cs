@@ -16,6 +16,14 @@ namespace BusEngine.Tests
             Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, model.IndexData);
             Assert.Equal(new[] { 1, 2, 3, 1, 3, 0 }, model.TexIndex);
             Assert.Equal(new[] { 0, 0, 0, 1, 1, 1 }, model.NormIndex);
+
+            Test bare = new Test();
+            bare.Load(Files.Write(Files.SquareWithoutTextures));
+
+            Assert.Equal(model.VertexData, bare.VertexData);
+            Assert.Equal(model.IndexData, bare.IndexData);
+            Assert.Empty(bare.TexIndex);
+            Assert.Equal(new[] { 0, 0, 0 }, bare.NormIndex);
         }
 
         [Fact]
@@ -31,6 +39,10 @@ namespace BusEngine.Tests
             Assert.Equal(positions.Concat(texCoords).Concat(normals), data);
             Assert.Equal(positions, model.VertexData);
             Assert.Equal(texCoords, model.TexCoord);
+
+            float[] bare = new Test2().Load(Files.Write(Files.SquareWithoutTextures));
+
+            Assert.Equal(positions.Concat(new float[] { 0, 0, 1, 0, 0, 1, 0, 0, 1 }), bare);
         }
     }
 }
