@@ -22,11 +22,11 @@ namespace BusEngine
 
         public Engine(string settingFile)
         {
-            m engine = new m();
-            engine.setting = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(File.ReadAllText(settingFile));
-            engine.tasks = new Task[] { Task.Factory.StartNew(engine.ApplyConsoleCommands), Task.Factory.StartNew(engine.ApplyConsoleVariables) };
-            Task.Factory.ContinueWhenAll(engine.tasks, engine.DisposeTasks).Wait();
-            Setting = engine.settingDefault;
+            ConsoleSettings settings = new ConsoleSettings();
+            settings.setting = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(File.ReadAllText(settingFile));
+            settings.tasks = new Task[] { Task.Factory.StartNew(settings.ApplyConsoleCommands), Task.Factory.StartNew(settings.ApplyConsoleVariables) };
+            Task.Factory.ContinueWhenAll(settings.tasks, settings.DisposeTasks).Wait();
+            Setting = settings.settingDefault;
 
             IsShutdown = false;
             Timer = new Timer(1000);
@@ -40,7 +40,7 @@ namespace BusEngine
             IsShutdown = true;
         }
 
-        private sealed partial class m
+        private sealed partial class ConsoleSettings
         {
             public Dictionary<string, dynamic> setting;
 
@@ -64,7 +64,7 @@ namespace BusEngine
                     {
                         if (command != null)
                         {
-                            ((dynamic)settingDefault["console_commands"])[command.Name.ToString()] = command.Value.ToString();
+                            settingDefault["console_commands"][command.Name.ToString()] = command.Value.ToString();
                         }
                     }
                 }
@@ -80,22 +80,22 @@ namespace BusEngine
                     {
                         if (variable != null)
                         {
-                            ((dynamic)settingDefault["console_variables"])[variable.Name.ToString()] = variable.Value.ToString();
+                            settingDefault["console_variables"][variable.Name.ToString()] = variable.Value.ToString();
                         }
                     }
                 }
             }
 
-            public void DisposeTasks(Task[] wordCountTasks)
+            public void DisposeTasks(Task[] finishedTasks)
             {
-                foreach (Task task in wordCountTasks)
+                foreach (Task task in finishedTasks)
                 {
                     task.Dispose();
                 }
 
                 // Clearing drops the references to the disposed tasks so the array no longer keeps
                 // them reachable.
-                Array.Clear(wordCountTasks, 0, wordCountTasks.Length);
+                Array.Clear(finishedTasks, 0, finishedTasks.Length);
 
                 foreach (Task task in tasks)
                 {
